@@ -1,6 +1,5 @@
 using HL7000.Model;
 using HL7000.Model.Types;
-using HL7000.Model.ViewModels;
 using HL7000.Types;
 using ModelController;
 using System;
@@ -51,12 +50,12 @@ namespace HL7000.Controllers
         }
 
         /// <summary>
-        /// Returning false leaves insert to the base class. The tree is built through the Folder
-        /// Add* methods instead.
+        /// Leaves the insert to the base class. The tree is built through the Folder Add* methods,
+        /// which add to their lists only when this succeeds.
         /// </summary>
         protected override bool OnInsertChild(ModelType item, uint hParent, uint hAfter)
         {
-            return false;
+            return base.OnInsertChild(item, hParent, hAfter);
         }
 
         protected override bool OnRemveChild(ModelType item)

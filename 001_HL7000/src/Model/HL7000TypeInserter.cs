@@ -17,7 +17,7 @@ namespace HL7000.Model {
         #region Methods
 
         protected override ModelAction.EAction OnBegin(uint handle, uint hParent, uint hAfter = 0) {
-            ModelAction.EAction eAction = ModelAction.EAction.EAction_Ignore;
+            ModelAction.EAction eAction = ModelAction.EAction.EActionContinue;
 
             // A zero handle aborts the whole insert.
             if (handle != 0) {
@@ -29,21 +29,21 @@ namespace HL7000.Model {
                     if (!string.IsNullOrEmpty(name)) {
                         ModelType type = ctrlr.CreateType(handle, hParent, name);
                         if (type == null) {
-                            return ModelAction.EAction.EAction_Abort;
+                            return ModelAction.EAction.EActionStop;
                         }
                         type.ParentHandle = hParent;
                         type.AfterHandle = hAfter;
                     }
                 } else
-                    eAction = ModelAction.EAction.EAction_Error;
+                    eAction = ModelAction.EAction.EActionStop;
             } else
-                eAction = ModelAction.EAction.EAction_Abort;
+                eAction = ModelAction.EAction.EActionStop;
 
             return eAction;
         }
 
         protected override ModelAction.EAction OnEnd(uint handle, uint hParent, uint hAfter = 0) {
-            ModelAction.EAction eAction = ModelAction.EAction.EAction_Ignore;
+            ModelAction.EAction eAction = ModelAction.EAction.EActionContinue;
 
             return eAction;
         }

@@ -200,6 +200,7 @@ namespace HL7000.Types
          if (Controller == null)
             return false;
 
+         Folders.Remove(folder);
          if (!Controller.RemoveChild(folder, true))
             return false;
 
@@ -365,9 +366,9 @@ namespace HL7000.Types
          {
             if (String.IsNullOrWhiteSpace(pView.folder_name.Text)) return;
 
-            // The duplicate check looks at the children of the selected folder, not at this
-            // folder's siblings.
-            foreach (Folder folder in folder1.Folders)
+            // The duplicate check looks at this folder's siblings, whose directories lie beside
+            // the one the rename moves.
+            foreach (Folder folder in (ctrlr.GetType(_parentHandle) as Folder).Folders)
             {
                if (folder != null && folder.Name == pView.folder_name.Text)
                {

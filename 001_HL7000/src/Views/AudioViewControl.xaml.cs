@@ -2,8 +2,6 @@ using HL7000.Controllers;
 using HL7000.Helper;
 using HL7000.Model.Types;
 using HL7000.MultiLanguage;
-using HL7000.Parser;
-using HL7000.Parser.XML;
 using HL7000.Views;
 using ModelController;
 using Path = System.IO.Path;

@@ -9,7 +9,6 @@ using System.Windows;
 using HL7000.Controllers;
 using HL7000.Model;
 using HL7000.Model.Types;
-using HL7000.Model.Properties;
 using HL7000.MultiLanguage;
 
 namespace HL7000.Views

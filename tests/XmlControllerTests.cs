@@ -1,0 +1,110 @@
+using System.Collections.Generic;
+using System.IO;
+using Xunit;
+
+namespace HL7000.Tests
+{
+    public class XmlControllerTests
+    {
+        const uint Root = 0xFFFF0000u;
+
+        [Fact]
+        public void NewDocument_RootHasFixedHandleAndHandlesCountUpFromTheNext()
+        {
+            TestController ctrl = new TestController();
+
+            Assert.True(ctrl.NewDocument("root"));
+
+            Assert.Equal(Root.ToString(), ctrl.GetTypeAttribute(Root, "handle"));
+            Assert.Equal(0xFFFF0001u, ctrl.CreateHandle("a"));
+            Assert.Equal(0xFFFF0002u, ctrl.CreateHandle("b"));
+        }
+
+        [Fact]
+        public void CreatedElement_IsFoundByHandleBeforeAndAfterInsert()
+        {
+            TestController ctrl = new TestController();
+            ctrl.NewDocument("root");
+            uint handle = ctrl.CreateHandle("folder");
+            System.Xml.XmlElement element = ctrl.GetNodeFromHandle(handle);
+
+            Assert.Equal("folder", element.Name);
+            ctrl.InsertChild(ctrl.CreateType(handle, Root, "folder"), Root);
+            Assert.Same(element, ctrl.GetNodeFromHandle(handle));
+        }
+
+        [Fact]
+        public void TreeQueries_AgreeOnOneTree()
+        {
+            TestController ctrl = new TestController();
+            ctrl.NewDocument("root");
+            TestType folder = ctrl.Add(Root, "folder");
+            TestType inner = ctrl.Add(folder.Handle, "meas");
+            TestType outer = ctrl.Add(Root, "meas");
+            List<uint> children = new List<uint>();
+            List<uint> measurements = new List<uint>();
+
+            Assert.True(ctrl.SetTypeAttribute(inner, "name", "M1"));
+            ctrl.GetChildrenType(Root, "meas", measurements);
+
+            Assert.Equal(folder.Handle, ctrl.GetParent(inner.Handle));
+            Assert.Equal(Root, ctrl.GetParent(outer.Handle));
+            Assert.Equal(0u, ctrl.GetParent(Root));
+            Assert.Equal(2, ctrl.GetChildren(Root, children));
+            Assert.Equal(new[] { folder.Handle, outer.Handle }, children);
+            Assert.Equal("meas", ctrl.GetTypeName(inner.Handle));
+            Assert.Equal("M1", ctrl.GetTypeAttribute(inner.Handle, "name"));
+            Assert.Equal(new[] { inner.Handle, outer.Handle }, measurements);
+        }
+
+        [Fact]
+        public void RemoveChild_DetachesOnceAndFailsForANodeNotUnderItsParent()
+        {
+            TestController ctrl = new TestController();
+            ctrl.NewDocument("root");
+            TestType folder = ctrl.Add(Root, "folder");
+            TestType inner = ctrl.Add(folder.Handle, "meas");
+
+            Assert.True(ctrl.RemoveChild(inner));
+            Assert.Equal(0, ctrl.GetChildren(folder.Handle, new List<uint>()));
+            Assert.Equal(0u, ctrl.GetParent(inner.Handle));
+
+            Assert.False(ctrl.RemoveChild(inner));
+        }
+
+        [Fact]
+        public void GetNodeFromHandle_UnknownFallsBackToRootAndZeroToNothing()
+        {
+            TestController ctrl = new TestController();
+            ctrl.NewDocument("root");
+
+            Assert.Equal("root", ctrl.GetTypeName(12345));
+            Assert.Null(ctrl.GetNodeFromHandle(0));
+        }
+
+        [Fact]
+        public void SaveThenOpen_KeepsHandlesAndGoesOnNumbering()
+        {
+            TestController ctrl = new TestController();
+            ctrl.NewDocument("root");
+            TestType folder = ctrl.Add(Root, "folder");
+            TestType inner = ctrl.Add(folder.Handle, "meas");
+            string file = Path.GetTempFileName();
+
+            try
+            {
+                Assert.True(ctrl.SaveDocument(file));
+                TestController opened = new TestController();
+                Assert.True(opened.OpenDocument(file));
+
+                Assert.Equal("meas", opened.GetTypeName(inner.Handle));
+                Assert.Equal(folder.Handle, opened.GetParent(inner.Handle));
+                Assert.Equal(inner.Handle + 1, opened.CreateHandle("next"));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+    }
+}
