@@ -8,6 +8,16 @@ namespace HL7000.Tests
     {
         const uint Root = 0xFFFF0000u;
 
+        /// <summary>A document root &gt; folder &gt; inner.</summary>
+        static TestController NewTree(out TestType folder, out TestType inner)
+        {
+            TestController ctrl = new TestController();
+            ctrl.NewDocument("root");
+            folder = ctrl.Add(Root, "folder");
+            inner = ctrl.Add(folder.Handle, "meas");
+            return ctrl;
+        }
+
         [Fact]
         public void NewDocument_RootHasFixedHandleAndHandlesCountUpFromTheNext()
         {
@@ -36,10 +46,7 @@ namespace HL7000.Tests
         [Fact]
         public void TreeQueries_AgreeOnOneTree()
         {
-            TestController ctrl = new TestController();
-            ctrl.NewDocument("root");
-            TestType folder = ctrl.Add(Root, "folder");
-            TestType inner = ctrl.Add(folder.Handle, "meas");
+            TestController ctrl = NewTree(out TestType folder, out TestType inner);
             TestType outer = ctrl.Add(Root, "meas");
             List<uint> children = new List<uint>();
             List<uint> measurements = new List<uint>();
@@ -60,10 +67,7 @@ namespace HL7000.Tests
         [Fact]
         public void RemoveChild_DetachesOnceAndFailsForANodeNotUnderItsParent()
         {
-            TestController ctrl = new TestController();
-            ctrl.NewDocument("root");
-            TestType folder = ctrl.Add(Root, "folder");
-            TestType inner = ctrl.Add(folder.Handle, "meas");
+            TestController ctrl = NewTree(out TestType folder, out TestType inner);
 
             Assert.True(ctrl.RemoveChild(inner));
             Assert.Equal(0, ctrl.GetChildren(folder.Handle, new List<uint>()));
@@ -85,10 +89,7 @@ namespace HL7000.Tests
         [Fact]
         public void SaveThenOpen_KeepsHandlesAndGoesOnNumbering()
         {
-            TestController ctrl = new TestController();
-            ctrl.NewDocument("root");
-            TestType folder = ctrl.Add(Root, "folder");
-            TestType inner = ctrl.Add(folder.Handle, "meas");
+            TestController ctrl = NewTree(out TestType folder, out TestType inner);
             string file = Path.GetTempFileName();
 
             try

@@ -189,8 +189,8 @@ namespace HL7000.Types
       }
 
       /// <summary>
-      /// Detaches a child folder from the controller. Returns false for a null folder, a missing
-      /// controller, or a refused removal.
+      /// Detaches a child folder from Folders and from the controller. Returns false for a null
+      /// folder, a missing controller, or a refused removal.
       /// </summary>
       private bool Remove(Folder folder)
       {
