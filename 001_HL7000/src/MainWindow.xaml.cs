@@ -6,6 +6,7 @@ using HL7000.Properties;
 using HL7000.Types;
 using ModelController;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Windows;
 
@@ -106,6 +107,10 @@ namespace HL7000
             BigMap map = new BigMap(_controller);
             map.Owner = this;
             map.Show();
+            // The big map draws on the next selection change, so the current selection is handed
+            // on again.
+            if (_controller.SelectedType != null)
+                _controller.SelectType(new List<ModelType> { _controller.SelectedType });
         }
     }
 }

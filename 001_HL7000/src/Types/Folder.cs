@@ -520,6 +520,7 @@ namespace HL7000.Types
          HL7000Controller f = Controller as HL7000Controller;
 
          string oldDic = _controllerHL.SearchPath(_controllerHL);
+         f.aktueller_path = oldDic;
          
 
          comment_ini.Clear();

@@ -1,6 +1,7 @@
 using HL7000.Controllers;
 using HL7000.Helper;
 using HL7000.Model.Types;
+using HL7000.Types;
 using ModelController;
 using System;
 using System.Collections.Generic;
@@ -52,8 +53,21 @@ namespace HL7000.Views
         private void ModelChangedHandler(ModelType item, Controller ctrlr)
         {
             TreeViewNodeRoot node;
-            if (_nodes.TryGetValue(item.Handle, out node))
+            if (!_nodes.TryGetValue(item.Handle, out node))
+                return;
+            if (!(item is Folder))
+            {
                 node.Create(ctrlr, this);
+                return;
+            }
+            // A node finds its daten.ini by the name it was made with, which a folder's rename
+            // moves away; once the rename is done, the node takes the caption of a node made anew.
+            Dispatcher.BeginInvoke(new Action(() =>
+            {
+                TreeViewNodeRoot renamed = new TreeViewNodeRoot(item);
+                renamed.Create(ctrlr, this);
+                ((TextBlock)((StackPanel)node.Header).Children[1]).Text = ((TextBlock)((StackPanel)renamed.Header).Children[1]).Text;
+            }));
         }
 
         private void ModelRemovedHandler(ModelType item, Controller ctrlr)
