@@ -27,13 +27,32 @@ namespace HL7000.Tests
         protected override void OnSeletctType(List<ModelType> items) { }
         protected override bool OnOpenedDocument(string name) { return true; }
 
-        /// <summary>Creates a handle and its cached type and inserts it under hParent.</summary>
         public TestType Add(uint hParent, string sType = "node")
         {
-            TestType type = (TestType)CreateType(CreateHandle(sType), hParent, sType);
-            InsertChild(type, hParent);
+            return Add(this, hParent, sType);
+        }
+
+        /// <summary>Creates a handle and its cached type and inserts it under hParent.</summary>
+        public static TestType Add(Controller ctrl, uint hParent, string sType = "node")
+        {
+            TestType type = (TestType)ctrl.CreateType(ctrl.CreateHandle(sType), hParent, sType);
+            ctrl.InsertChild(type, hParent);
             return type;
         }
+    }
+
+    /// <summary>The same least subclass of the other XmlController, in HL7000.Model.</summary>
+    class ModelTestController : HL7000.Model.XmlController
+    {
+        protected override ModelType OnCreateType(uint handle, string sType)
+        {
+            TestType type = new TestType(handle);
+            type.Create(this);
+            return type;
+        }
+
+        protected override void OnSeletctType(List<ModelType> items) { }
+        protected override bool OnOpenedDocument(string name) { return true; }
     }
 
     class TestType : ModelType

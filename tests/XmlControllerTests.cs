@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using ModelController;
 using Xunit;
 
 namespace HL7000.Tests
@@ -77,13 +78,107 @@ namespace HL7000.Tests
         }
 
         [Fact]
-        public void GetNodeFromHandle_UnknownFallsBackToRootAndZeroToNothing()
+        public void GetNodeFromHandle_FindsTheRootByItsHandleAndNothingForUnknownOrZero()
         {
             TestController ctrl = new TestController();
             ctrl.NewDocument("root");
 
-            Assert.Equal("root", ctrl.GetTypeName(12345));
+            Assert.Equal("root", ctrl.GetTypeName(Root));
+            Assert.Null(ctrl.GetNodeFromHandle(12345));
             Assert.Null(ctrl.GetNodeFromHandle(0));
+        }
+
+        /// <summary>Both XmlControllers: the one in Controllers and the one in Model.</summary>
+        static Controller NewController(bool model)
+        {
+            Controller ctrl = model ? new ModelTestController() : (Controller)new TestController();
+            ctrl.NewDocument("root");
+            return ctrl;
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void NewDocumentAgain_NumbersAfreshWithoutAClash(bool model)
+        {
+            Controller ctrl = NewController(model);
+            ctrl.CreateHandle("a");
+
+            Assert.True(ctrl.NewDocument("root"));
+            Assert.Equal(0xFFFF0001u, ctrl.CreateHandle("b"));
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void UnknownHandles_TouchNothingAndAnUnknownSiblingAppends(bool model)
+        {
+            Controller ctrl = NewController(model);
+            TestType first = TestController.Add(ctrl, Root);
+            ModelType last = ctrl.CreateType(ctrl.CreateHandle("node"), Root, "node");
+            ModelType orphan = ctrl.CreateType(ctrl.CreateHandle("node"), 0, "node");
+            List<uint> children = new List<uint>();
+
+            Assert.False(ctrl.SetTypeAttribute(new TestType(12345), "name", "stale"));
+            Assert.Equal("", ctrl.GetTypeAttribute(Root, "name"));
+            Assert.True(ctrl.InsertChild(last, Root, 12345));
+            Assert.False(ctrl.InsertChild(orphan, 0));
+            ctrl.GetChildren(Root, children);
+            Assert.Equal(new[] { first.Handle, last.Handle }, children);
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void OpenedFileWithCommentAndText_ListsOnlyElements(bool model)
+        {
+            Controller ctrl = NewController(model);
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "<root handle=\"4294901760\" nexthandle=\"4294901763\"><!-- note -->" +
+                "<a handle=\"4294901761\">text<b handle=\"4294901762\" /></a></root>");
+            List<uint> children = new List<uint>();
+            List<uint> found = new List<uint>();
+
+            try
+            {
+                ctrl.OpenDocument(file);
+                ctrl.GetChildren(Root, children);
+                ctrl.GetChildrenType(Root, "b", found);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+
+            Assert.Equal(new[] { 4294901761u }, children);
+            Assert.Equal(new[] { 4294901762u }, found);
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void OpeningABrokenFile_KeepsTheOpenDocument(bool model)
+        {
+            Controller ctrl = NewController(model);
+            TestType child = TestController.Add(ctrl, Root);
+            bool loaded = false;
+            ctrl.ModelLoaded += c => loaded = true;
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "<root");
+            List<uint> children = new List<uint>();
+
+            try
+            {
+                ctrl.OpenDocument(file);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+
+            Assert.False(loaded);
+            ctrl.GetChildren(Root, children);
+            Assert.Equal(new[] { child.Handle }, children);
         }
 
         [Fact]

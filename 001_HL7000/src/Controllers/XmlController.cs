@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using HL7000.Helper;
 using ModelController;
@@ -45,7 +46,7 @@ namespace HL7000.Controllers
         }
 
         /// <summary>
-        /// A null parent leaves the tree unchanged and still returns true. A null or unknown hAfter
+        /// A null parent leaves the tree unchanged and returns false. A null or unknown hAfter
         /// appends the child as the last child.
         /// </summary>
         protected override bool OnInsertChild(ModelType item, uint hParent, uint hAfter)
@@ -63,6 +64,8 @@ namespace HL7000.Controllers
                     else
                         parent.AppendChild(childNode);
                 }
+                else
+                    return false;
             }
             catch (Exception exc)
             {
@@ -130,8 +133,8 @@ namespace HL7000.Controllers
         }
 
         /// <summary>
-        /// Non-element children, such as text or comments, fail the cast and throw. Elements that
-        /// have no handle are given one as they are read.
+        /// Non-element children, such as text or comments, are passed over. Elements that have no
+        /// handle are given one as they are read.
         /// </summary>
         public override int GetChildren(uint handle, List<uint> hChildren)
         {
@@ -139,9 +142,9 @@ namespace HL7000.Controllers
 
             XmlElement node = GetNodeFromHandle(handle);
             XmlNodeList childNodes = node.ChildNodes;
-            foreach (XmlNode childNode in childNodes)
+            foreach (XmlElement childNode in childNodes.OfType<XmlElement>())
             {
-                uint result = GetHandleFromNode((XmlElement)childNode);
+                uint result = GetHandleFromNode(childNode);
                 if (result != 0)
                     hChildren.Add(result);
             }
@@ -187,9 +190,9 @@ namespace HL7000.Controllers
                 hChildren.Add(handle);
 
             XmlNodeList childNodes = element.ChildNodes;
-            foreach (XmlNode childNode in childNodes)
+            foreach (XmlElement childNode in childNodes.OfType<XmlElement>())
             {
-                uint childHandle = GetHandleFromNode((XmlElement)childNode);
+                uint childHandle = GetHandleFromNode(childNode);
                 GetChildrenType(childHandle, typeName, hChildren);
             }
         }
@@ -197,10 +200,11 @@ namespace HL7000.Controllers
         /// <summary>
         /// The root takes the fixed handle 0xFFFF0000, and numbering for all other elements starts
         /// one above it. An example is 4294901760 for the root and 4294901761 for the first
-        /// element.
+        /// element. Elements created for an earlier document are dropped.
         /// </summary>
         protected override bool OnNewDocument(string name)
         {
+            _elements.Clear();
             _doc = Helper.Xml.CreateXmlDocument(name);
             if (_doc != null)
             {
@@ -216,13 +220,25 @@ namespace HL7000.Controllers
 
         /// <summary>
         /// The loaded document keeps its own "nexthandle", so numbering continues from the saved
-        /// file.
+        /// file. A file that cannot be loaded leaves the open document as it was.
         /// </summary>
         protected override bool OnOpenDocument(string name)
         {
-            var  root = Helper.Xml.LoadXmlFile(name, ref _doc);
+            XmlDocument doc = null;
+            XmlElement root;
+            try
+            {
+                root = Helper.Xml.LoadXmlFile(name, ref doc);
+            }
+            catch (Exception exc)
+            {
+                Console.WriteLine(exc.Message);
+                return false;
+            }
             if (root == null)
                 return false;
+            _doc = doc;
+            _elements.Clear();
             return true;
         }
 
@@ -271,8 +287,7 @@ namespace HL7000.Controllers
         }
 
         /// <summary>
-        /// An unknown handle falls back to the document root rather than null. Only a handle of 0
-        /// or a missing document yields null.
+        /// A handle of 0, an unknown handle or a missing document yields null.
         /// </summary>
         public XmlElement GetNodeFromHandle(uint handle)
         {
@@ -282,7 +297,7 @@ namespace HL7000.Controllers
                 return result;
 
             // "descendant" excludes the root itself, so the root's handle is found only through
-            // the fallback below.
+            // the check below.
             string xpath = $"descendant::*[@handle = {handle:D}]";
 
             XmlElement root = _doc.DocumentElement;
@@ -293,8 +308,8 @@ namespace HL7000.Controllers
             {
                 if (_elements.ContainsKey(handle))
                     result = _elements[handle];
-                else
-                    result = _doc.DocumentElement;
+                else if (root.GetAttribute("handle") == handle.ToString())
+                    result = root;
             }
 
             return result;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Xml;
 
@@ -30,8 +31,8 @@ namespace HL7000.Model
                 if (handle != 0)
                 {
                     // Elements created but not yet inserted are outside the tree, so this
-                    // dictionary is the only way GetNodeFromHandle can find them. Entries are
-                    // never removed here, and Add throws if the same handle is added twice.
+                    // dictionary is the only way GetNodeFromHandle can find them. A new or opened
+                    // document empties it, as its handles count up from the start again.
                     _elements.Add(handle, node);
                 }
             }
@@ -47,16 +48,17 @@ namespace HL7000.Model
 
             try
             {
-                // With no parent node nothing is inserted, yet the method still returns true.
+                // With no parent node nothing is inserted and false is returned.
                 if (parentNode != null)
                 {
-                    // A null or unknown hAfter ends up as the document element or null; only a
-                    // null afterNode falls back to appending at the end.
+                    // A null or unknown hAfter gives a null afterNode, which appends at the end.
                     if (afterNode != null)
                         parentNode.InsertAfter(itemNode, afterNode);
                     else
                         parentNode.AppendChild(itemNode);
                 }
+                else
+                    return false;
             }
             catch (Exception e)
             {
@@ -131,8 +133,8 @@ namespace HL7000.Model
             // Get its children and add the type and handle to the lists
             XmlNodeList list = node.ChildNodes;
             // Children whose handle cannot be assigned (0) are skipped, so the count can be less
-            // than the number of element children.
-            foreach (XmlElement child in list)
+            // than the number of element children. Text and comment children are passed over.
+            foreach (XmlElement child in list.OfType<XmlElement>())
             {
                 uint hChild = GetHandleFromNode(child);
                 if (hChild != 0)
@@ -184,9 +186,8 @@ namespace HL7000.Model
 
             // Enumerate its children
             XmlNodeList list = node.ChildNodes;
-            // The foreach casts every child to XmlElement, so a text or comment child under the
-            // node throws InvalidCastException.
-            foreach (XmlElement child in list)
+            // Only element children are walked; text and comment children are passed over.
+            foreach (XmlElement child in list.OfType<XmlElement>())
             {
                 // Find the handle for each child and see if has matching children
                 uint hChild = GetHandleFromNode(child);
@@ -199,8 +200,8 @@ namespace HL7000.Model
 
         protected override bool OnNewDocument(string name)
         {
-            // Replaces any open document; handles stored in _elements still refer to elements
-            // owned by the previous document.
+            // Replaces any open document and drops the elements created for it.
+            _elements.Clear();
             _doc = CreateXmlDocument(name);
             if (_doc != null)
             {
@@ -218,14 +219,26 @@ namespace HL7000.Model
 
         protected override bool OnOpenDocument(string name)
         {
-            // Loads into the existing document if there is one, so handles and nexthandle come
-            // from the file. Load exceptions are not caught here.
-            XmlElement element = LoadXmlFile(name, ref _doc);
+            // Loads into a new document, so handles and nexthandle come from the file. A file that
+            // cannot be loaded returns false and leaves the open document as it was.
+            XmlDocument doc = null;
+            XmlElement element;
+            try
+            {
+                element = LoadXmlFile(name, ref doc);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e.Message);
+                return false;
+            }
             if (element == null)
             {
                 return false;
             }
 
+            _doc = doc;
+            _elements.Clear();
             return true;
         }
 
@@ -323,15 +336,14 @@ namespace HL7000.Model
             node = docXml.SelectSingleNode(sXPath) as XmlElement;
 
             // The XPath only searches descendants of the root, so the root's own handle and
-            // detached created elements miss here. A handle found nowhere falls back to the
-            // document element rather than null.
+            // detached created elements miss here. A handle found nowhere gives null.
             if (node == null)
             {
                 // Check the elements we have created but not added to our tree
                 if (_elements.ContainsKey(handle))
                     node = _elements[handle];
-                else
-                    node = _doc.DocumentElement;
+                else if (docXml.GetAttribute("handle") == handle.ToString())
+                    node = docXml;
             }
 
             return node;

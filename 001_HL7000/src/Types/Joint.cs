@@ -38,16 +38,16 @@ namespace HL7000.Types
         public override void Update(Controller ctrlr) {
             // Latitude is tried with the invariant culture, then with German formatting (comma
             // decimal separator), and defaults to 0 if both fail. Example: "51.5" parses under the
-            // first and "51,5" under the second.
+            // first and "51,5" under the second, as the first takes no group separators.
             string latitude = ctrlr.GetTypeAttribute(_handle, "lat");
-            if (!float.TryParse(latitude, System.Globalization.NumberStyles.Any,
+            if (!float.TryParse(latitude, System.Globalization.NumberStyles.Float,
                 System.Globalization.CultureInfo.InvariantCulture, out _latitude))
                 if (!float.TryParse(latitude, System.Globalization.NumberStyles.Any,
                     new System.Globalization.CultureInfo("de-DE"), out _latitude))
                     _latitude = 0.0f;
             string longitude = ctrlr.GetTypeAttribute(_handle, "lng");
             // Longitude uses the same two-step parse, but with en-US as the first culture.
-            if (!float.TryParse(longitude, System.Globalization.NumberStyles.Any,
+            if (!float.TryParse(longitude, System.Globalization.NumberStyles.Float,
                            new System.Globalization.CultureInfo("en-US"), out _longitude)) {
                 if (!float.TryParse(longitude, System.Globalization.NumberStyles.Any,
                             new System.Globalization.CultureInfo("de-DE"), out _longitude))
@@ -70,13 +70,14 @@ namespace HL7000.Types
         }
 
         /// <summary>
-        /// Returns false in every case, even when the base removal succeeds.
+        /// Returns the result of the base removal.
         /// </summary>
         public override bool Remove() {
             if (base.Remove()) {
                 Measurement m = GetMeasurment();
                 if (m != null) {
                 }
+                return true;
             }
             return false;
         }
