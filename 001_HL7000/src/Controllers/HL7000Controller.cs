@@ -758,9 +758,8 @@ namespace HL7000.Controllers
                                         continue;
                                     }
                                     // A new index file gets label, handle and path. An existing
-                                    // one keeps its label and Pfad and gets only the handle
-                                    // replaced. Any other keys are lost, and PinPointing drops
-                                    // Kommentar on rewrite.
+                                    // one keeps its label, Kommentar and Pfad and gets only the
+                                    // handle replaced. Any other keys are lost.
                                     if (!File.Exists(DaHa))
                                     {
                                         FileInfo fi = new FileInfo(DaHa);
@@ -827,6 +826,7 @@ namespace HL7000.Controllers
                                         using (StreamWriter sw = new StreamWriter(DaHa))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Baumanzeige);
+                                            sw.WriteLine("Kommentar=" + Kommentar);
                                             sw.WriteLine("Handle=" + new_handle);
                                             sw.WriteLine("Pfad=" + Path);
                                         }
@@ -856,8 +856,8 @@ namespace HL7000.Controllers
                                         continue;
                                     }
 
-                                    // The H2 branch is the only measurement branch that keeps
-                                    // Kommentar, both on create and on rewrite.
+                                    // The H2 branch is the only measurement branch that writes
+                                    // an empty Kommentar on create.
                                     if (!File.Exists(DaHa))
                                     {
                                         FileInfo fi = new FileInfo(DaHa);
@@ -1017,6 +1017,7 @@ namespace HL7000.Controllers
                                         using (StreamWriter sw = new StreamWriter(DaHa))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Baumanzeige);
+                                            sw.WriteLine("Kommentar=" + Kommentar);
                                             sw.WriteLine("Handle=" + new_handle);
                                             sw.WriteLine("Pfad=" + Path);
                                         }
@@ -1108,6 +1109,7 @@ namespace HL7000.Controllers
                                         using (StreamWriter sw = new StreamWriter(DaHa))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Baumanzeige);
+                                            sw.WriteLine("Kommentar=" + Kommentar);
                                             sw.WriteLine("Handle=" + new_handle);
                                             sw.WriteLine("Pfad=" + Path);
                                         }
@@ -1201,6 +1203,7 @@ namespace HL7000.Controllers
                                         using (StreamWriter sw = new StreamWriter(DaHa))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Baumanzeige);
+                                            sw.WriteLine("Kommentar=" + Kommentar);
                                             sw.WriteLine("Handle=" + new_handle);
                                             sw.WriteLine("Pfad=" + Path);
                                         }
@@ -1221,9 +1224,9 @@ namespace HL7000.Controllers
                     }
                     else
                     { //Folder//
-                        // A directory with no data file becomes a Folder. Its daten.ini is
-                        // overwritten with just label and handle, and any earlier Kommentar or
-                        // Pfad is dropped.
+                        // A directory with no data file becomes a Folder. Its daten.ini gets
+                        // label and handle anew and keeps its other lines, such as Kommentar or
+                        // Pfad.
                         new_handle = CreateHandle("Folder");
 
                         Folder new_fol = GetType(new_handle) as Folder;
@@ -1234,10 +1237,14 @@ namespace HL7000.Controllers
                             continue;
                         }
                         // write a line of text to the file
+                        string[] kept = File.Exists(directory + "\\daten.ini") ? File.ReadAllLines(directory + "\\daten.ini", System.Text.Encoding.GetEncoding("utf-8")) : new string[0];
                         using (StreamWriter sw = new StreamWriter(directory + "\\daten.ini"))
                         {
                             sw.WriteLine("Baumanzeige=" + result);
                             sw.WriteLine("Handle=" + new_handle);
+                            foreach (String line in kept)
+                                if (!line.StartsWith("Baumanzeige=") && !line.StartsWith("Handle="))
+                                    sw.WriteLine(line);
                         }
 
                         new_fol.Name = result;
@@ -1389,6 +1396,7 @@ namespace HL7000.Controllers
                                         using (StreamWriter sw = new StreamWriter(DaHa))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Baumanzeige);
+                                            sw.WriteLine("Kommentar=" + Kommentar);
                                             sw.WriteLine("Handle=" + new_handle);
                                             sw.WriteLine("Pfad=" + Path);
                                         }
@@ -1570,6 +1578,7 @@ namespace HL7000.Controllers
                                         using (StreamWriter sw = new StreamWriter(DaHa))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Baumanzeige);
+                                            sw.WriteLine("Kommentar=" + Kommentar);
                                             sw.WriteLine("Handle=" + new_handle);
                                             sw.WriteLine("Pfad=" + Path);
                                         }
@@ -1660,6 +1669,7 @@ namespace HL7000.Controllers
                                         using (StreamWriter sw = new StreamWriter(DaHa))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Baumanzeige);
+                                            sw.WriteLine("Kommentar=" + Kommentar);
                                             sw.WriteLine("Handle=" + new_handle);
                                             sw.WriteLine("Pfad=" + Path);
                                         }
@@ -1749,6 +1759,7 @@ namespace HL7000.Controllers
                                         using (StreamWriter sw = new StreamWriter(DaHa))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Baumanzeige);
+                                            sw.WriteLine("Kommentar=" + Kommentar);
                                             sw.WriteLine("Handle=" + new_handle);
                                             sw.WriteLine("Pfad=" + Path);
                                         }
@@ -1777,10 +1788,14 @@ namespace HL7000.Controllers
 
                             continue;
                         }
+                        string[] kept = File.Exists(directory + "\\daten.ini") ? File.ReadAllLines(directory + "\\daten.ini", System.Text.Encoding.GetEncoding("utf-8")) : new string[0];
                         using (StreamWriter sw = new StreamWriter(directory + "\\daten.ini"))
                         {
                             sw.WriteLine("Baumanzeige=" + result);
                             sw.WriteLine("Handle=" + new_handle);
+                            foreach (String line in kept)
+                                if (!line.StartsWith("Baumanzeige=") && !line.StartsWith("Handle="))
+                                    sw.WriteLine(line);
                         }
 
                         new_fol.Name = result;

@@ -171,7 +171,7 @@ namespace HL7000.Types
          HL7000Controller ctrllr = ctrl as HL7000Controller;
 
          // The directory comes from the controller cached by Edit when there is one, and otherwise
-         // from this folder's name chain.
+         // from this folder's name chain, which is also the fallback when the first finds nothing.
          string verzeichnis = "";
          if (_controllerHL != null)
             verzeichnis = _controllerHL.SearchPath(_controllerHL);
@@ -180,7 +180,7 @@ namespace HL7000.Types
 
          if(verzeichnis == "")
          {
-            verzeichnis = _controllerHL.datapath;
+            verzeichnis = GetLocalDirectory(false);
          }
          // The delete is recursive, so the path chosen above decides which tree on disk is wiped.
          Directory.Delete(verzeichnis, true);
@@ -235,6 +235,8 @@ namespace HL7000.Types
          if (result == true)
          {
             if (String.IsNullOrWhiteSpace(pView.foldernew_name.Text)) return;
+            // A name is one directory inside the parent: no separators, no "." or "..".
+            if (pView.foldernew_name.Text.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || pView.foldernew_name.Text.Trim('.') == "") return;
             
          
             // Names are compared exactly and case-sensitively, and only against direct children of
@@ -365,6 +367,7 @@ namespace HL7000.Types
          if (result == true)
          {
             if (String.IsNullOrWhiteSpace(pView.folder_name.Text)) return;
+            if (pView.folder_name.Text.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || pView.folder_name.Text.Trim('.') == "") return;
 
             // The duplicate check looks at this folder's siblings, whose directories lie beside
             // the one the rename moves.
@@ -540,7 +543,7 @@ namespace HL7000.Types
             foreach (string str2 in comment_ini)
             {
 
-               if (str2.Contains("Baumanzeige"))
+               if (str2.StartsWith("Baumanzeige="))
                {
                   outfile.WriteLine("Baumanzeige=" + newName);
                }
@@ -616,18 +619,14 @@ namespace HL7000.Types
                      }
                      else if (verzeichnis.Contains("\\"))
                      {
-                        // Replaces the name of the parent directory of the current path with the
-                        // new name. String.Replace changes every occurrence of that name in the
-                        // path.
+                        // Replaces the last directory name of the current path with the new name.
                         string newPfad = Path.GetDirectoryName(f.aktueller_path);
-                        string newPfadName = Path.GetFileName(newPfad);
-                        verzeichnisv1 = f.aktueller_path.Replace(newPfadName, newName);
+                        verzeichnisv1 = Path.GetDirectoryName(newPfad) + "\\" + newName + "\\";
                      }
                      else
                      {
                         string newPfad = Path.GetDirectoryName(f.aktueller_path);
-                        string newPfadName = Path.GetFileName(newPfad);
-                        verzeichnisv1 = f.aktueller_path.Replace(newPfadName, newName);
+                        verzeichnisv1 = Path.GetDirectoryName(newPfad) + "\\" + newName + "\\";
                      }
                   }
                }
@@ -717,8 +716,8 @@ namespace HL7000.Types
             }
             directory = verzeichnisv1;
 
-            // If nothing matched, directory is an empty string at this point.
-            if (create)
+            // If nothing matched, directory is an empty string at this point, and nothing is created.
+            if (create && directory != "")
             {
                if (!Directory.Exists(directory))
                   Directory.CreateDirectory(directory);

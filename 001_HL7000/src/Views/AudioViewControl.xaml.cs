@@ -1117,7 +1117,7 @@ namespace HL7000.Views
             line20Y.Y1 = 3;
             line20Y.X2 = step20Y;
             line20Y.Y2 = -3;
-            line20Y.Margin = new Thickness(35, 153, 0, 0);
+            line20Y.Margin = new Thickness(50, 153, 0, 0);
             chart_content.Children.Add(line20Y);
             Label line40Y = new Label();
             line40Y.Content = "40";
@@ -1391,10 +1391,9 @@ namespace HL7000.Views
                             min = buffer[i];
                         }
                     }
-                    // Normalises to 0..1 using the min and max found above. Only the first count/2
-                    // bins are normalised, although the loop below also reads index count/2 + erg.
-                    // If max equals min, the division gives NaN or infinity.
-                    for(int i = 0; i < count / 2; i++)
+                    // Normalises to 0..1 using the min and max found above, over the same count/2 +
+                    // erg bins. If max equals min, the division gives NaN or infinity.
+                    for(int i = 0; i < count / 2 + erg; i++)
                     {
                         buffer[i] = (buffer[i] - min) / (max - min);
                         if (buffer[i] < 0)
@@ -2106,10 +2105,8 @@ namespace HL7000.Views
                         if (ctrlr.messungsart == "Pinpointing") // Hier wird geprüft ob der Play-button geladen wird, wenn der Wert 0,0 oder 0 ist wird kein
                                                                 // button geladen und der db-Wert '-' angezeigt
                         {
-                            // "0,0" assumes a comma decimal separator in the current culture.
-                            // Under a dot culture a zero rounds to "0", which still gets a button
-                            // here but is shown as "-" below.
-                            if (dBAnzahl != "0,0")
+                            // A zero rounds to "0", as the check for "-" below also knows.
+                            if (dBAnzahl != "0,0" && dBAnzahl != "0")
                             {
                                 Button button = new Button(); //Play Button für die Einzelbilder mit Sound
                                 button.Background = icon;
@@ -2315,7 +2312,7 @@ namespace HL7000.Views
                         if (ctrlr.messungsart == "Pinpointing") // Hier wird geprüft ob der Play-button geladen wird, wenn der Wert 0,0 oder 0 ist wird kein
                                                                 // button geladen und der db-Wert '-' angezeigt
                         {
-                            if (dBAnzahl != "0,0")
+                            if (dBAnzahl != "0,0" && dBAnzahl != "0")
                             {
                                 Button button = new Button(); //Play Button für die Einzelbilder mit Sound
                                 button.Background = icon;
@@ -2601,13 +2598,13 @@ namespace HL7000.Views
                                         rect_ge.BorderBrush = System.Windows.Media.Brushes.OrangeRed;
                                         gr.Children.Add(rect_ge);
                                         // The bar height here is scaled by maxPipe / 100, unlike
-                                        // the other zoomed bars.
+                                        // the other zoomed bars; its top follows that height.
                                         double value_footlenght = (max_level * (StringExtensionMethods.ParseDouble(maxPipe) / 100));
                                         System.Windows.Shapes.Rectangle rect = new System.Windows.Shapes.Rectangle();
                                         rect.Height = value_footlenght;
                                         rect.Width = 23;
                                         rect.Name = "rect_pro" + count;
-                                        rect.Margin = new Thickness(6, 126 - max_level, 0, 0);
+                                        rect.Margin = new Thickness(6, 126 - value_footlenght, 0, 0);
                                         rect.VerticalAlignment = VerticalAlignment.Top;
                                         rect.HorizontalAlignment = HorizontalAlignment.Left;
                                         rect.Fill = create_gradient(frequenz, 1000, "0000FF", "FF0000", "FFFF00");
@@ -2871,7 +2868,7 @@ namespace HL7000.Views
                         if (ctrlr.messungsart == "Pinpointing") // Hier wird geprüft ob der Play-button geladen wird, wenn der Wert 0,0 oder 0 ist wird kein
                                                                 // button geladen und der db-Wert '-' angezeigt
                         {
-                            if (dBAnzahl != "0,0")
+                            if (dBAnzahl != "0,0" && dBAnzahl != "0")
                             {
                                 Button button = new Button(); //Play Button für die Einzelbilder mit Sound
                                 button.Background = icon;
@@ -3128,7 +3125,7 @@ namespace HL7000.Views
                         if (ctrlr.messungsart == "Pinpointing") // Hier wird geprüft ob der Play-button geladen wird, wenn der Wert 0,0 oder 0 ist wird kein
                                                                 // button geladen und der db-Wert '-' angezeigt
                         {
-                            if (dBAnzahl != "0,0")
+                            if (dBAnzahl != "0,0" && dBAnzahl != "0")
                             {
                                 Button button = new Button(); //Play Button für die Einzelbilder mit Sound
                                 button.Background = icon;

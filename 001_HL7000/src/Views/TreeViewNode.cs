@@ -198,12 +198,12 @@ namespace HL7000.Views
                         }
                     }
 
-                    // Every line containing "Baumanzeige" overwrites the caption, so the last such
+                    // Every line starting "Baumanzeige=" overwrites the caption, so the last such
                     // line decides it. Only the text between the first and second '=' is used, so
                     // a name containing '=' is cut short.
                     foreach (string line in System.IO.File.ReadAllLines(path2, Encoding.UTF8))
                     {
-                        if (line.Contains("Baumanzeige"))
+                        if (line.StartsWith("Baumanzeige="))
                         {
                             char[] delimiter = new char[] { '=' };
                             string[] split = line.Split(delimiter);

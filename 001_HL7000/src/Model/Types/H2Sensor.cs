@@ -75,9 +75,9 @@ namespace HL7000.Model.Types
             if (result == true)
             {
                 if (String.IsNullOrWhiteSpace(dlg.h2_name.Text)) return;
-                // A duplicate is a case-sensitive match among the selected node's children; it
+                // A duplicate is a case-sensitive match among the siblings under the parent; it
                 // cancels the rename.
-                foreach (H2Sensor h2 in H2Sensor.H2)
+                foreach (H2Sensor h2 in (ctrlr.GetType(_parentHandle) as Folder)?.H2Sensor ?? (ctrlr.GetType(_parentHandle) as H2Sensor).H2)
                 {
                     if (h2 != null)
                     {
@@ -93,7 +93,7 @@ namespace HL7000.Model.Types
 
         }
         /// <summary>
-        /// Rewrites daten.ini in the SearchPath folder. Each line containing "Baumanzeige" becomes
+        /// Rewrites daten.ini in the SearchPath folder. The line starting "Baumanzeige=" becomes
         /// "Baumanzeige=&lt;newName&gt;", e.g. "Baumanzeige=Alt" turns into "Baumanzeige=Neu";
         /// other lines stay. A missing file is created empty. Name changes only after the write, so
         /// a failed write keeps the old name.
@@ -117,7 +117,7 @@ namespace HL7000.Model.Types
                 // Abspeichern 
                 foreach (string par in comment_ini)
                 {
-                    if (par.Contains("Baumanzeige"))
+                    if (par.StartsWith("Baumanzeige="))
                     {
                         streamWriter.WriteLine("Baumanzeige=" + newName);
                     }
@@ -154,7 +154,7 @@ namespace HL7000.Model.Types
                 }
                 else directory = GetLocalDirectory();
                 if (directory == "")
-                    directory = _controllerHL.datapath;
+                    directory = (ctrl as Controllers.HL7000Controller).SearchPath(ctrl);
                 // Recursive: the folder goes with all its files and subfolders.
                 Directory.Delete(directory, true);
 
@@ -225,7 +225,7 @@ namespace HL7000.Model.Types
             else
             {
                 // Fallback scan: among daten.ini files whose path contains aktueller_path and
-                // whose folder name equals path, the last one found wins.
+                // whose folder name equals the last part of path, the last one found wins.
                 foreach (string subdir in Directory.GetFiles(targetFolder, "*daten.ini*", SearchOption.AllDirectories))
                 {
                     string currendir = subdir.Replace("\\daten.ini", "");
@@ -235,7 +235,7 @@ namespace HL7000.Model.Types
                         int z = 0;
                         foreach (string letztertstring in pfad_kurz) { z++; };
 
-                        if (pfad_kurz[z - 1] == path)
+                        if (pfad_kurz[z - 1] == System.IO.Path.GetFileName(path))
                         {
                             // Keeps the trailing backslash: "loc\X\daten.ini" becomes "loc\X\",
                             // unlike the info.ini branch.
@@ -247,7 +247,7 @@ namespace HL7000.Model.Types
 
             // When nothing matched, savePath stays "".
             targetFolder = savePath;
-            if (create)
+            if (create && targetFolder != "")
             {
                 // Unterverzeichnis erstellen                 
                 if (!Directory.Exists(targetFolder))

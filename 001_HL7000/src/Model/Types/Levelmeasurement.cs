@@ -75,9 +75,9 @@ namespace HL7000.Model.Types
             {
                 // A blank name accepted in the dialog changes nothing and shows no message.
                 if (String.IsNullOrWhiteSpace(dlg.levelmeas_name.Text)) return;
-                // Only children of the selected node are compared, with exact string equality;
-                // null entries are skipped.
-                foreach(Levelmeasurement levmeas in levelmeas.Levelmeas)
+                // The siblings under the parent are compared, with exact string equality; null
+                // entries are skipped.
+                foreach(Levelmeasurement levmeas in (ctrlr.GetType(_parentHandle) as Folder)?.Levelmeas ?? (ctrlr.GetType(_parentHandle) as Levelmeasurement).Levelmeas)
                 {
                     if(levmeas != null)
                     {
@@ -116,9 +116,7 @@ namespace HL7000.Model.Types
                 // Abspeichern 
                 foreach (string par in comment_ini)
                 {
-                    // Contains matches "Baumanzeige" anywhere in a line, so every such line is
-                    // replaced, not only the key line.
-                    if (par.Contains("Baumanzeige"))
+                    if (par.StartsWith("Baumanzeige="))
                     {
                         streamWriter.WriteLine("Baumanzeige=" + newName);
                     }
@@ -151,14 +149,14 @@ namespace HL7000.Model.Types
             {
                 string directory = "";
                 // Without a prior Edit, GetLocalDirectory resolves the folder and may create it
-                // first; an empty result falls back to datapath.
+                // first; an empty result falls back to the selected record's folder (SearchPath).
                 if (_controllerHL != null)
                 {
                     directory = _controllerHL.SearchPath(_controllerHL);
                 }
                 else directory = GetLocalDirectory();
                 if (directory == "")
-                    directory = _controllerHL.datapath;
+                    directory = (ctrl as Controllers.HL7000Controller).SearchPath(ctrl);
                 Directory.Delete(directory, true);
 
                 //delete the relationships
@@ -243,7 +241,7 @@ namespace HL7000.Model.Types
                         // element, so z - 1 is a valid last index.
                         foreach (string letztertstring in pfad_kurz) { z++; };
 
-                        if (pfad_kurz[z - 1] == path)
+                        if (pfad_kurz[z - 1] == System.IO.Path.GetFileName(path))
                         {
                             // Later matches overwrite earlier ones; the result ends in a
                             // backslash.
@@ -254,7 +252,7 @@ namespace HL7000.Model.Types
             }
             targetFolder = savePath;
             // With create set and no folder yet, it is created on disk.
-            if (create)
+            if (create && targetFolder != "")
             {
                 // Unterverzeichnis erstellen                                 
                 if (!Directory.Exists(targetFolder))

@@ -74,9 +74,9 @@ namespace HL7000.Model.Types
             {
                 // Whitespace-only names are ignored silently.
                 if (String.IsNullOrWhiteSpace(dlg.longtermmeas_name.Text)) return;
-                // Name clashes are checked against the selected node's children only; on a match a
+                // Name clashes are checked against the siblings under the parent; on a match a
                 // message is shown and nothing is written.
-                foreach (Longtermmeasurement longtermmeaspar in longtermmeas.Longtermmeas)
+                foreach (Longtermmeasurement longtermmeaspar in (ctrlr.GetType(_parentHandle) as Folder)?.Longtermmeas ?? (ctrlr.GetType(_parentHandle) as Longtermmeasurement).Longtermmeas)
                 {
                     if (longtermmeaspar != null)
                     {
@@ -93,8 +93,8 @@ namespace HL7000.Model.Types
         }
 
         /// <summary>
-        /// Needs _controllerHL from Edit. The new daten.ini keeps every line except those
-        /// containing "Baumanzeige", which become "Baumanzeige=" + newName; with no file, an empty
+        /// Needs _controllerHL from Edit. The new daten.ini keeps every line except the one
+        /// starting "Baumanzeige=", which becomes "Baumanzeige=" + newName; with no file, an empty
         /// one is created.
         /// </summary>
         public void Rename(string newName)
@@ -118,7 +118,7 @@ namespace HL7000.Model.Types
                 // Abspeichern 
                 foreach (string par in comment_ini)
                 {
-                    if (par.Contains("Baumanzeige"))
+                    if (par.StartsWith("Baumanzeige="))
                     {
                         streamWriter.WriteLine("Baumanzeige=" + newName);
                     }
@@ -155,7 +155,7 @@ namespace HL7000.Model.Types
                 }
                 else directory = GetLocalDirectory();
                 if (directory == "")
-                    directory = _controllerHL.datapath;
+                    directory = (ctrl as Controllers.HL7000Controller).SearchPath(ctrl);
                 // Deletes the folder tree recursively; an exception here leaves the parent links
                 // in place.
                 Directory.Delete(directory, true);
@@ -240,7 +240,7 @@ namespace HL7000.Model.Types
                         foreach (string letztertstring in pfad_kurz) { z++; };
 
                         // Compares the last folder name, e.g. "loc\Mess1\daten.ini" gives "Mess1".
-                        if (pfad_kurz[z - 1] == path)
+                        if (pfad_kurz[z - 1] == System.IO.Path.GetFileName(path))
                         {
                             // The last match wins; the result keeps a trailing backslash, e.g.
                             // "loc\Mess1\".
@@ -250,7 +250,7 @@ namespace HL7000.Model.Types
                 }
             }
             targetFolder = savePath;
-            if (create)
+            if (create && targetFolder != "")
             {
                 // Unterverzeichnis erstellen                                 
                 if (!Directory.Exists(targetFolder))

@@ -59,7 +59,7 @@ namespace HL7000.Model.Types
             if (result == true)
             {
                 if (String.IsNullOrWhiteSpace(dlg.ppt_name.Text)) return;
-                foreach (PinPointing pptpar in ppt.PPT)
+                foreach (PinPointing pptpar in (ctrlr.GetType(_parentHandle) as Folder)?.PinPointing ?? (ctrlr.GetType(_parentHandle) as PinPointing).PPT)
                 {
                     if (pptpar != null)
                     {
@@ -93,7 +93,7 @@ namespace HL7000.Model.Types
                 // Abspeichern 
                 foreach (string par in comment_ini)
                 {
-                    if (par.Contains("Baumanzeige"))
+                    if (par.StartsWith("Baumanzeige="))
                     {
                         streamWriter.WriteLine("Baumanzeige=" + newName);
                     }
@@ -127,7 +127,7 @@ namespace HL7000.Model.Types
                 }
                 else directory = GetLocalDirectory();
                 if (directory == "")
-                    directory = _controllerHL.datapath;
+                    directory = (ctrl as Controllers.HL7000Controller).SearchPath(ctrl);
                 Directory.Delete(directory, true);
 
                 //delete the relationships
@@ -180,7 +180,7 @@ namespace HL7000.Model.Types
                     if (subdir.Contains(controller.aktueller_path))
                     {
                         string[] pfad_kurz = currendir.Split('\\');
-                        if (pfad_kurz[pfad_kurz.Length - 1] == path)
+                        if (pfad_kurz[pfad_kurz.Length - 1] == System.IO.Path.GetFileName(path))
                         {
                             savePath = subdir.Replace("daten.ini", "");
                         }
@@ -188,7 +188,7 @@ namespace HL7000.Model.Types
                 }
             }
             targetFolder = savePath;
-            if (create)
+            if (create && targetFolder != "")
             {
                 // Unterverzeichnis erstellen
                 if (!Directory.Exists(targetFolder))

@@ -74,7 +74,7 @@ namespace HL7000.Model.Types
             {
                 // Blank input: the dialog was accepted, but nothing is renamed.
                 if (String.IsNullOrWhiteSpace(dlg.pipeloc_name.Text)) return;
-                foreach (Pipelocating pipelocpar in pipeloc.Pipeloc)
+                foreach (Pipelocating pipelocpar in (ctrlr.GetType(_parentHandle) as Folder)?.Pipeloc ?? (ctrlr.GetType(_parentHandle) as Pipelocating).Pipeloc)
                 {
                     if (pipelocpar != null)
                     {
@@ -93,7 +93,7 @@ namespace HL7000.Model.Types
         }
 
         /// <summary>
-        /// Rewrites daten.ini found via SearchPath: lines containing "Baumanzeige" are replaced by
+        /// Rewrites daten.ini found via SearchPath: the line starting "Baumanzeige=" is replaced by
         /// "Baumanzeige=" + newName, and the rest are copied unchanged.
         /// </summary>
         public void Rename(string newName)
@@ -117,7 +117,7 @@ namespace HL7000.Model.Types
                 // Abspeichern 
                 foreach (string par in comment_ini)
                 {
-                    if (par.Contains("Baumanzeige"))
+                    if (par.StartsWith("Baumanzeige="))
                     {
                         streamWriter.WriteLine("Baumanzeige=" + newName);
                     }
@@ -153,9 +153,9 @@ namespace HL7000.Model.Types
                     directory = _controllerHL.SearchPath(_controllerHL);
                 }
                 else directory = GetLocalDirectory();
-                // An empty path would make Directory.Delete throw, hence the datapath fallback.
+                // An empty path would make Directory.Delete throw, hence the SearchPath fallback.
                 if (directory == "")
-                    directory = _controllerHL.datapath;
+                    directory = (ctrl as Controllers.HL7000Controller).SearchPath(ctrl);
                 Directory.Delete(directory, true);
 
                 //delete the relationships
@@ -233,7 +233,7 @@ namespace HL7000.Model.Types
                         int z = 0;
                         foreach (string letztertstring in pfad_kurz) { z++; };
 
-                        if (pfad_kurz[z - 1] == path)
+                        if (pfad_kurz[z - 1] == System.IO.Path.GetFileName(path))
                         {
                             // The last matching file wins.
                             savePath = subdir.Replace("daten.ini", "");
@@ -243,7 +243,7 @@ namespace HL7000.Model.Types
             }
             // The result is "" when no candidate matched.
             targetFolder = savePath;
-            if (create)
+            if (create && targetFolder != "")
             {
                 // Unterverzeichnis erstellen                                 
                 if (!Directory.Exists(targetFolder))
