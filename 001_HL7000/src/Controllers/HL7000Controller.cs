@@ -136,14 +136,15 @@ namespace HL7000.Controllers
         }
 
         /// <summary>
-        /// Clears old types, lets the base class load the file, and then lets HL7000TypeInserter
-        /// rebuild the tree under the root handle.
+        /// Lets the base class load the file, and then clears old types and lets
+        /// HL7000TypeInserter rebuild the tree under the root handle. A file that cannot be loaded
+        /// leaves the open document and its types as they were.
         /// </summary>
         protected override bool OnOpenDocument(string name)
         {
-            ClearTypes();
             if (base.OnOpenDocument(name))
             {
+                ClearTypes();
                 HL7000TypeInserter inserter = new HL7000TypeInserter(this);
                 inserter.Apply(0xFFFF0000);
                 return true;
@@ -618,8 +619,8 @@ namespace HL7000.Controllers
                     String file_handle = "";
                     foreach (String tempstring in File.ReadAllLines(sourcePath, System.Text.Encoding.GetEncoding("utf-8")))
                     {
-                        // Substring match: the last line containing "Handle" decides.
-                        if (tempstring.Contains("Handle"))
+                        // The last line starting "Handle=" decides.
+                        if (tempstring.StartsWith("Handle="))
                         {
                             char[] charsToTrim = { '=' };
                             String[] dirresult = tempstring.Split(charsToTrim);
@@ -804,22 +805,22 @@ namespace HL7000.Controllers
                                         string Path = "";
                                         foreach (String tempstring in File.ReadAllLines(DaHa, System.Text.Encoding.GetEncoding("utf-8")))
                                         {
-                                            if (tempstring.Contains("Baumanzeige"))
+                                            if (tempstring.StartsWith("Baumanzeige="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Baumanzeige = dirresult1[1];
                                             }
-                                            if (tempstring.Contains("Kommentar"))
+                                            if (tempstring.StartsWith("Kommentar="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Kommentar = dirresult1[1];
                                             }
-                                            if (tempstring.Contains("Pfad"))
+                                            if (tempstring.StartsWith("Pfad="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Path = dirresult1[1];
                                             }
                                         }
@@ -903,22 +904,22 @@ namespace HL7000.Controllers
                                         string Path = "";
                                         foreach (String tempstring in File.ReadAllLines(DaHa, System.Text.Encoding.GetEncoding("utf-8")))
                                         {
-                                            if (tempstring.Contains("Baumanzeige"))
+                                            if (tempstring.StartsWith("Baumanzeige="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Baumanzeige = dirresult1[1];
                                             }
-                                            if (tempstring.Contains("Kommentar"))
+                                            if (tempstring.StartsWith("Kommentar="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Kommentar = dirresult1[1];
                                             }
-                                            if (tempstring.Contains("Pfad"))
+                                            if (tempstring.StartsWith("Pfad="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Path = dirresult1[1];
                                             }
                                         }
@@ -995,22 +996,22 @@ namespace HL7000.Controllers
                                         string Path = "";
                                         foreach (String tempstring in File.ReadAllLines(DaHa, System.Text.Encoding.GetEncoding("utf-8")))
                                         {
-                                            if (tempstring.Contains("Baumanzeige"))
+                                            if (tempstring.StartsWith("Baumanzeige="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Baumanzeige = dirresult1[1];
                                             }
-                                            if (tempstring.Contains("Kommentar"))
+                                            if (tempstring.StartsWith("Kommentar="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Kommentar = dirresult1[1];
                                             }
-                                            if (tempstring.Contains("Pfad"))
+                                            if (tempstring.StartsWith("Pfad="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Path = dirresult1[1];
                                             }
                                         }
@@ -1086,22 +1087,22 @@ namespace HL7000.Controllers
                                         string Path = "";
                                         foreach (String tempstring in File.ReadAllLines(DaHa, System.Text.Encoding.GetEncoding("utf-8")))
                                         {
-                                            if (tempstring.Contains("Baumanzeige"))
+                                            if (tempstring.StartsWith("Baumanzeige="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Baumanzeige = dirresult1[1];
                                             }
-                                            if (tempstring.Contains("Kommentar"))
+                                            if (tempstring.StartsWith("Kommentar="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Kommentar = dirresult1[1];
                                             }
-                                            if (tempstring.Contains("Pfad"))
+                                            if (tempstring.StartsWith("Pfad="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Path = dirresult1[1];
                                             }
                                         }
@@ -1180,22 +1181,22 @@ namespace HL7000.Controllers
                                         string Path = "";
                                         foreach (String tempstring in File.ReadAllLines(DaHa, System.Text.Encoding.GetEncoding("utf-8")))
                                         {
-                                            if (tempstring.Contains("Baumanzeige"))
+                                            if (tempstring.StartsWith("Baumanzeige="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Baumanzeige = dirresult1[1];
                                             }
-                                            if (tempstring.Contains("Kommentar"))
+                                            if (tempstring.StartsWith("Kommentar="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Kommentar = dirresult1[1];
                                             }
-                                            if (tempstring.Contains("Pfad"))
+                                            if (tempstring.StartsWith("Pfad="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Path = dirresult1[1];
                                             }
                                         }
@@ -1374,22 +1375,22 @@ namespace HL7000.Controllers
                                         string Path = "";
                                         foreach (String tempstring in File.ReadAllLines(DaHa, System.Text.Encoding.GetEncoding("utf-8")))
                                         {
-                                            if (tempstring.Contains("Baumanzeige"))
+                                            if (tempstring.StartsWith("Baumanzeige="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Baumanzeige = dirresult1[1];
                                             }
-                                            if (tempstring.Contains("Kommentar"))
+                                            if (tempstring.StartsWith("Kommentar="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Kommentar = dirresult1[1];
                                             }
-                                            if (tempstring.Contains("Pfad"))
+                                            if (tempstring.StartsWith("Pfad="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Path = dirresult1[1];
                                             }
                                         }
@@ -1466,22 +1467,22 @@ namespace HL7000.Controllers
                                         string Path = "";
                                         foreach (String tempstring in File.ReadAllLines(DaHa, System.Text.Encoding.GetEncoding("utf-8")))
                                         {
-                                            if (tempstring.Contains("Baumanzeige"))
+                                            if (tempstring.StartsWith("Baumanzeige="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Baumanzeige = dirresult1[1];
                                             }
-                                            if (tempstring.Contains("Kommentar"))
+                                            if (tempstring.StartsWith("Kommentar="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Kommentar = dirresult1[1];
                                             }
-                                            if (tempstring.Contains("Pfad"))
+                                            if (tempstring.StartsWith("Pfad="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Path = dirresult1[1];
                                             }
                                         }
@@ -1556,22 +1557,22 @@ namespace HL7000.Controllers
                                         string Path = "";
                                         foreach (String tempstring in File.ReadAllLines(DaHa, System.Text.Encoding.GetEncoding("utf-8")))
                                         {
-                                            if (tempstring.Contains("Baumanzeige"))
+                                            if (tempstring.StartsWith("Baumanzeige="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Baumanzeige = dirresult1[1];
                                             }
-                                            if (tempstring.Contains("Kommentar"))
+                                            if (tempstring.StartsWith("Kommentar="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Kommentar = dirresult1[1];
                                             }
-                                            if (tempstring.Contains("Pfad"))
+                                            if (tempstring.StartsWith("Pfad="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Path = dirresult1[1];
                                             }
                                         }
@@ -1647,22 +1648,22 @@ namespace HL7000.Controllers
                                         string Path = "";
                                         foreach (String tempstring in File.ReadAllLines(DaHa, System.Text.Encoding.GetEncoding("utf-8")))
                                         {
-                                            if (tempstring.Contains("Baumanzeige"))
+                                            if (tempstring.StartsWith("Baumanzeige="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Baumanzeige = dirresult1[1];
                                             }
-                                            if (tempstring.Contains("Kommentar"))
+                                            if (tempstring.StartsWith("Kommentar="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Kommentar = dirresult1[1];
                                             }
-                                            if (tempstring.Contains("Pfad"))
+                                            if (tempstring.StartsWith("Pfad="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Path = dirresult1[1];
                                             }
                                         }
@@ -1737,22 +1738,22 @@ namespace HL7000.Controllers
                                         string Path = "";
                                         foreach (String tempstring in File.ReadAllLines(DaHa, System.Text.Encoding.GetEncoding("utf-8")))
                                         {
-                                            if (tempstring.Contains("Baumanzeige"))
+                                            if (tempstring.StartsWith("Baumanzeige="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Baumanzeige = dirresult1[1];
                                             }
-                                            if (tempstring.Contains("Kommentar"))
+                                            if (tempstring.StartsWith("Kommentar="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Kommentar = dirresult1[1];
                                             }
-                                            if (tempstring.Contains("Pfad"))
+                                            if (tempstring.StartsWith("Pfad="))
                                             {
                                                 char[] charsToTrim1 = { '=' };
-                                                String[] dirresult1 = tempstring.Split(charsToTrim1);
+                                                String[] dirresult1 = tempstring.Split(charsToTrim1, 2);
                                                 Path = dirresult1[1];
                                             }
                                         }
