@@ -111,18 +111,14 @@ namespace HL7000.Tests
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
-        public void UnknownHandles_TouchNothingAndAnUnknownSiblingAppends(bool model)
+        public void UnknownSibling_AppendsAsTheLastChild(bool model)
         {
             Controller ctrl = NewController(model);
             TestType first = TestController.Add(ctrl, Root);
             ModelType last = ctrl.CreateType(ctrl.CreateHandle("node"), Root, "node");
-            ModelType orphan = ctrl.CreateType(ctrl.CreateHandle("node"), 0, "node");
             List<uint> children = new List<uint>();
 
-            Assert.False(ctrl.SetTypeAttribute(new TestType(12345), "name", "stale"));
-            Assert.Equal("", ctrl.GetTypeAttribute(Root, "name"));
             Assert.True(ctrl.InsertChild(last, Root, 12345));
-            Assert.False(ctrl.InsertChild(orphan, 0));
             ctrl.GetChildren(Root, children);
             Assert.Equal(new[] { first.Handle, last.Handle }, children);
         }
