@@ -732,7 +732,7 @@ namespace HL7000.Controllers
                     }
 
                     // The index file for this node. An empty forcomment gives "\\daten.ini".
-                    string DaHa = forcomment + "\\daten.ini";
+                    string filedata = forcomment + "\\daten.ini";
 
                     // With no readable data file the directory becomes a plain Folder node (the
                     // else branch).
@@ -761,9 +761,9 @@ namespace HL7000.Controllers
                                     // A new index file gets label, handle and path. An existing
                                     // one keeps its label, Kommentar and Pfad and gets only the
                                     // handle replaced. Any other keys are lost.
-                                    if (!File.Exists(DaHa))
+                                    if (!File.Exists(filedata))
                                     {
-                                        FileInfo fi = new FileInfo(DaHa);
+                                        FileInfo fi = new FileInfo(filedata);
                                         FileStream fs = fi.Create();
                                         fs.Close();
                                         string Mdate = "";
@@ -791,7 +791,7 @@ namespace HL7000.Controllers
                                             }
                                         }
                                         // write a line of text to the file
-                                        using (StreamWriter sw = new StreamWriter(DaHa))
+                                        using (StreamWriter sw = new StreamWriter(filedata))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Mname);
                                             sw.WriteLine("Handle=" + new_handle);
@@ -803,7 +803,7 @@ namespace HL7000.Controllers
                                         string Baumanzeige = "";
                                         string Kommentar = "";
                                         string Path = "";
-                                        foreach (String tempstring in File.ReadAllLines(DaHa, System.Text.Encoding.GetEncoding("utf-8")))
+                                        foreach (String tempstring in File.ReadAllLines(filedata, System.Text.Encoding.GetEncoding("utf-8")))
                                         {
                                             if (tempstring.StartsWith("Baumanzeige="))
                                             {
@@ -824,7 +824,7 @@ namespace HL7000.Controllers
                                                 Path = dirresult1[1];
                                             }
                                         }
-                                        using (StreamWriter sw = new StreamWriter(DaHa))
+                                        using (StreamWriter sw = new StreamWriter(filedata))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Baumanzeige);
                                             sw.WriteLine("Kommentar=" + Kommentar);
@@ -859,9 +859,9 @@ namespace HL7000.Controllers
 
                                     // The H2 branch is the only measurement branch that writes
                                     // an empty Kommentar on create.
-                                    if (!File.Exists(DaHa))
+                                    if (!File.Exists(filedata))
                                     {
-                                        FileInfo fi = new FileInfo(DaHa);
+                                        FileInfo fi = new FileInfo(filedata);
                                         FileStream fs = fi.Create();
                                         fs.Close();
                                         string Mdate = "";
@@ -889,7 +889,7 @@ namespace HL7000.Controllers
                                             }
                                         }
                                         // write a line of text to the file
-                                        using (StreamWriter sw = new StreamWriter(DaHa))
+                                        using (StreamWriter sw = new StreamWriter(filedata))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Mname);
                                             sw.WriteLine("Kommentar=");
@@ -902,7 +902,7 @@ namespace HL7000.Controllers
                                         string Baumanzeige = "";
                                         string Kommentar = "";
                                         string Path = "";
-                                        foreach (String tempstring in File.ReadAllLines(DaHa, System.Text.Encoding.GetEncoding("utf-8")))
+                                        foreach (String tempstring in File.ReadAllLines(filedata, System.Text.Encoding.GetEncoding("utf-8")))
                                         {
                                             if (tempstring.StartsWith("Baumanzeige="))
                                             {
@@ -924,7 +924,7 @@ namespace HL7000.Controllers
                                             }
                                         }
                                         // write a line of text to the file
-                                        using (StreamWriter sw = new StreamWriter(DaHa))
+                                        using (StreamWriter sw = new StreamWriter(filedata))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Baumanzeige);
                                             sw.WriteLine("Kommentar=" + Kommentar);
@@ -952,9 +952,9 @@ namespace HL7000.Controllers
 
                                         continue;
                                     }
-                                    if (!File.Exists(DaHa))
+                                    if (!File.Exists(filedata))
                                     {
-                                        FileInfo fi = new FileInfo(DaHa);
+                                        FileInfo fi = new FileInfo(filedata);
                                         FileStream fs = fi.Create();
                                         fs.Close();
                                         string Mdate = "";
@@ -982,7 +982,7 @@ namespace HL7000.Controllers
                                             }
                                         }
                                         // write a line of text to the file
-                                        using (StreamWriter sw = new StreamWriter(DaHa))
+                                        using (StreamWriter sw = new StreamWriter(filedata))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Mname);
                                             sw.WriteLine("Handle=" + new_handle);
@@ -994,7 +994,7 @@ namespace HL7000.Controllers
                                         string Baumanzeige = "";
                                         string Kommentar = "";
                                         string Path = "";
-                                        foreach (String tempstring in File.ReadAllLines(DaHa, System.Text.Encoding.GetEncoding("utf-8")))
+                                        foreach (String tempstring in File.ReadAllLines(filedata, System.Text.Encoding.GetEncoding("utf-8")))
                                         {
                                             if (tempstring.StartsWith("Baumanzeige="))
                                             {
@@ -1015,7 +1015,7 @@ namespace HL7000.Controllers
                                                 Path = dirresult1[1];
                                             }
                                         }
-                                        using (StreamWriter sw = new StreamWriter(DaHa))
+                                        using (StreamWriter sw = new StreamWriter(filedata))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Baumanzeige);
                                             sw.WriteLine("Kommentar=" + Kommentar);
@@ -1043,9 +1043,9 @@ namespace HL7000.Controllers
 
                                         continue;
                                     }
-                                    if (!File.Exists(DaHa))
+                                    if (!File.Exists(filedata))
                                     {
-                                        FileInfo fi = new FileInfo(DaHa);
+                                        FileInfo fi = new FileInfo(filedata);
                                         FileStream fs = fi.Create();
                                         fs.Close();
                                         string Mdate = "";
@@ -1073,7 +1073,7 @@ namespace HL7000.Controllers
                                             }
                                         }
                                         // write a line of text to the file
-                                        using (StreamWriter sw = new StreamWriter(DaHa))
+                                        using (StreamWriter sw = new StreamWriter(filedata))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Mname);
                                             sw.WriteLine("Handle=" + new_handle);
@@ -1085,7 +1085,7 @@ namespace HL7000.Controllers
                                         string Baumanzeige = "";
                                         string Kommentar = "";
                                         string Path = "";
-                                        foreach (String tempstring in File.ReadAllLines(DaHa, System.Text.Encoding.GetEncoding("utf-8")))
+                                        foreach (String tempstring in File.ReadAllLines(filedata, System.Text.Encoding.GetEncoding("utf-8")))
                                         {
                                             if (tempstring.StartsWith("Baumanzeige="))
                                             {
@@ -1107,7 +1107,7 @@ namespace HL7000.Controllers
                                             }
                                         }
                                         // write a line of text to the file
-                                        using (StreamWriter sw = new StreamWriter(DaHa))
+                                        using (StreamWriter sw = new StreamWriter(filedata))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Baumanzeige);
                                             sw.WriteLine("Kommentar=" + Kommentar);
@@ -1135,9 +1135,9 @@ namespace HL7000.Controllers
 
                                         continue;
                                     }
-                                    if (!File.Exists(DaHa))
+                                    if (!File.Exists(filedata))
                                     {
-                                        FileInfo fi = new FileInfo(DaHa);
+                                        FileInfo fi = new FileInfo(filedata);
                                         FileStream fs = fi.Create();
                                         fs.Close();
                                         string Mdate = "";
@@ -1165,7 +1165,7 @@ namespace HL7000.Controllers
                                             }
                                         }
                                         // write a line of text to the file
-                                        using (StreamWriter sw = new StreamWriter(DaHa))
+                                        using (StreamWriter sw = new StreamWriter(filedata))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Mname);
                                             sw.WriteLine("Handle=" + new_handle);
@@ -1179,7 +1179,7 @@ namespace HL7000.Controllers
                                         string Baumanzeige = "";
                                         string Kommentar = "";
                                         string Path = "";
-                                        foreach (String tempstring in File.ReadAllLines(DaHa, System.Text.Encoding.GetEncoding("utf-8")))
+                                        foreach (String tempstring in File.ReadAllLines(filedata, System.Text.Encoding.GetEncoding("utf-8")))
                                         {
                                             if (tempstring.StartsWith("Baumanzeige="))
                                             {
@@ -1201,7 +1201,7 @@ namespace HL7000.Controllers
                                             }
                                         }
                                         // write a line of text to the file
-                                        using (StreamWriter sw = new StreamWriter(DaHa))
+                                        using (StreamWriter sw = new StreamWriter(filedata))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Baumanzeige);
                                             sw.WriteLine("Kommentar=" + Kommentar);
@@ -1308,7 +1308,7 @@ namespace HL7000.Controllers
                         }
                     }
 
-                    string DaHa = forcomment + "\\daten.ini";
+                    string filedata = forcomment + "\\daten.ini";
 
                     if (File.Exists(datapath))
                     {
@@ -1331,9 +1331,9 @@ namespace HL7000.Controllers
 
                                         continue;
                                     }
-                                    if (!File.Exists(DaHa))
+                                    if (!File.Exists(filedata))
                                     {
-                                        FileInfo fi = new FileInfo(DaHa);
+                                        FileInfo fi = new FileInfo(filedata);
                                         FileStream fs = fi.Create();
                                         fs.Close();
                                         string Mdate = "";
@@ -1361,7 +1361,7 @@ namespace HL7000.Controllers
                                             }
                                         }
                                         // write a line of text to the file
-                                        using (StreamWriter sw = new StreamWriter(DaHa))
+                                        using (StreamWriter sw = new StreamWriter(filedata))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Mname);
                                             sw.WriteLine("Handle=" + new_handle);
@@ -1373,7 +1373,7 @@ namespace HL7000.Controllers
                                         string Baumanzeige = "";
                                         string Kommentar = "";
                                         string Path = "";
-                                        foreach (String tempstring in File.ReadAllLines(DaHa, System.Text.Encoding.GetEncoding("utf-8")))
+                                        foreach (String tempstring in File.ReadAllLines(filedata, System.Text.Encoding.GetEncoding("utf-8")))
                                         {
                                             if (tempstring.StartsWith("Baumanzeige="))
                                             {
@@ -1394,7 +1394,7 @@ namespace HL7000.Controllers
                                                 Path = dirresult1[1];
                                             }
                                         }
-                                        using (StreamWriter sw = new StreamWriter(DaHa))
+                                        using (StreamWriter sw = new StreamWriter(filedata))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Baumanzeige);
                                             sw.WriteLine("Kommentar=" + Kommentar);
@@ -1422,9 +1422,9 @@ namespace HL7000.Controllers
 
                                         continue;
                                     }
-                                    if (!File.Exists(DaHa))
+                                    if (!File.Exists(filedata))
                                     {
-                                        FileInfo fi = new FileInfo(DaHa);
+                                        FileInfo fi = new FileInfo(filedata);
                                         FileStream fs = fi.Create();
                                         fs.Close();
                                         string Mdate = "";
@@ -1452,7 +1452,7 @@ namespace HL7000.Controllers
                                             }
                                         }
                                         // write a line of text to the file
-                                        using (StreamWriter sw = new StreamWriter(DaHa))
+                                        using (StreamWriter sw = new StreamWriter(filedata))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Mname);
                                             sw.WriteLine("Kommentar=");
@@ -1465,7 +1465,7 @@ namespace HL7000.Controllers
                                         string Baumanzeige = "";
                                         string Kommentar = "";
                                         string Path = "";
-                                        foreach (String tempstring in File.ReadAllLines(DaHa, System.Text.Encoding.GetEncoding("utf-8")))
+                                        foreach (String tempstring in File.ReadAllLines(filedata, System.Text.Encoding.GetEncoding("utf-8")))
                                         {
                                             if (tempstring.StartsWith("Baumanzeige="))
                                             {
@@ -1487,7 +1487,7 @@ namespace HL7000.Controllers
                                             }
                                         }
                                         // write a line of text to the file
-                                        using (StreamWriter sw = new StreamWriter(DaHa))
+                                        using (StreamWriter sw = new StreamWriter(filedata))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Baumanzeige);
                                             sw.WriteLine("Kommentar=" + Kommentar);
@@ -1514,9 +1514,9 @@ namespace HL7000.Controllers
 
                                         continue;
                                     }
-                                    if (!File.Exists(DaHa))
+                                    if (!File.Exists(filedata))
                                     {
-                                        FileInfo fi = new FileInfo(DaHa);
+                                        FileInfo fi = new FileInfo(filedata);
                                         FileStream fs = fi.Create();
                                         fs.Close();
                                         string Mdate = "";
@@ -1543,7 +1543,7 @@ namespace HL7000.Controllers
                                                 Mtime = result1[1];
                                             }
                                         }
-                                        using (StreamWriter sw = new StreamWriter(DaHa))
+                                        using (StreamWriter sw = new StreamWriter(filedata))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Mname);
                                             sw.WriteLine("Handle=" + new_handle);
@@ -1555,7 +1555,7 @@ namespace HL7000.Controllers
                                         string Baumanzeige = "";
                                         string Kommentar = "";
                                         string Path = "";
-                                        foreach (String tempstring in File.ReadAllLines(DaHa, System.Text.Encoding.GetEncoding("utf-8")))
+                                        foreach (String tempstring in File.ReadAllLines(filedata, System.Text.Encoding.GetEncoding("utf-8")))
                                         {
                                             if (tempstring.StartsWith("Baumanzeige="))
                                             {
@@ -1576,7 +1576,7 @@ namespace HL7000.Controllers
                                                 Path = dirresult1[1];
                                             }
                                         }
-                                        using (StreamWriter sw = new StreamWriter(DaHa))
+                                        using (StreamWriter sw = new StreamWriter(filedata))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Baumanzeige);
                                             sw.WriteLine("Kommentar=" + Kommentar);
@@ -1604,9 +1604,9 @@ namespace HL7000.Controllers
 
                                         continue;
                                     }
-                                    if (!File.Exists(DaHa))
+                                    if (!File.Exists(filedata))
                                     {
-                                        FileInfo fi = new FileInfo(DaHa);
+                                        FileInfo fi = new FileInfo(filedata);
                                         FileStream fs = fi.Create();
                                         fs.Close();
                                         string Mdate = "";
@@ -1634,7 +1634,7 @@ namespace HL7000.Controllers
                                             }
                                         }
                                         // write a line of text to the file
-                                        using (StreamWriter sw = new StreamWriter(DaHa))
+                                        using (StreamWriter sw = new StreamWriter(filedata))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Mname);
                                             sw.WriteLine("Handle=" + new_handle);
@@ -1646,7 +1646,7 @@ namespace HL7000.Controllers
                                         string Baumanzeige = "";
                                         string Kommentar = "";
                                         string Path = "";
-                                        foreach (String tempstring in File.ReadAllLines(DaHa, System.Text.Encoding.GetEncoding("utf-8")))
+                                        foreach (String tempstring in File.ReadAllLines(filedata, System.Text.Encoding.GetEncoding("utf-8")))
                                         {
                                             if (tempstring.StartsWith("Baumanzeige="))
                                             {
@@ -1667,7 +1667,7 @@ namespace HL7000.Controllers
                                                 Path = dirresult1[1];
                                             }
                                         }
-                                        using (StreamWriter sw = new StreamWriter(DaHa))
+                                        using (StreamWriter sw = new StreamWriter(filedata))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Baumanzeige);
                                             sw.WriteLine("Kommentar=" + Kommentar);
@@ -1695,9 +1695,9 @@ namespace HL7000.Controllers
 
                                         continue;
                                     }
-                                    if (!File.Exists(DaHa))
+                                    if (!File.Exists(filedata))
                                     {
-                                        FileInfo fi = new FileInfo(DaHa);
+                                        FileInfo fi = new FileInfo(filedata);
                                         FileStream fs = fi.Create();
                                         fs.Close();
                                         string Mdate = "";
@@ -1724,7 +1724,7 @@ namespace HL7000.Controllers
                                                 Mtime = result1[1];
                                             }
                                         }
-                                        using (StreamWriter sw = new StreamWriter(DaHa))
+                                        using (StreamWriter sw = new StreamWriter(filedata))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Mname);
                                             sw.WriteLine("Handle=" + new_handle);
@@ -1736,7 +1736,7 @@ namespace HL7000.Controllers
                                         string Baumanzeige = "";
                                         string Kommentar = "";
                                         string Path = "";
-                                        foreach (String tempstring in File.ReadAllLines(DaHa, System.Text.Encoding.GetEncoding("utf-8")))
+                                        foreach (String tempstring in File.ReadAllLines(filedata, System.Text.Encoding.GetEncoding("utf-8")))
                                         {
                                             if (tempstring.StartsWith("Baumanzeige="))
                                             {
@@ -1757,7 +1757,7 @@ namespace HL7000.Controllers
                                                 Path = dirresult1[1];
                                             }
                                         }
-                                        using (StreamWriter sw = new StreamWriter(DaHa))
+                                        using (StreamWriter sw = new StreamWriter(filedata))
                                         {
                                             sw.WriteLine("Baumanzeige=" + Baumanzeige);
                                             sw.WriteLine("Kommentar=" + Kommentar);

@@ -992,13 +992,13 @@ namespace HL7000.Views
             content.Children.Clear();// Wenn die messung gelöscht wird muss alles aus dem audiorecorder gelöscht werden
 
             String path_audio = "";
-            // vcmssion ends up as the data file path but is not read afterwards. path_audio holds
+            // datapath ends up as the data file path but is not read afterwards. path_audio holds
             // the folder.
-            string vcmssion = _hl7000Controller.SearchPath(ctrlr);
-            if (vcmssion != "")
+            string datapath = _hl7000Controller.SearchPath(ctrlr);
+            if (datapath != "")
             {
-                path_audio = vcmssion;
-                vcmssion = vcmssion + "\\" + Properties.Settings.Default.dataFile;
+                path_audio = datapath;
+                datapath = datapath + "\\" + Properties.Settings.Default.dataFile;
             }
 
             if (File.Exists(path_audio + "\\daten.ini"))
@@ -1558,9 +1558,9 @@ namespace HL7000.Views
                         string frequenceText = "Frequency=";
                         if (value_II.Contains(frequenceText))
                         {
-                            char[] campeinzelbild = { '=' };
-                            string[] campeinzelbil = value_II.Split(campeinzelbild);
-                            frequenz = Int32.Parse(campeinzelbil[1]);
+                            char[] splitCharFrequency = { '=' };
+                            string[] splitFrequency = value_II.Split(splitCharFrequency);
+                            frequenz = Int32.Parse(splitFrequency[1]);
                         }
                     }
                     Grid id = new Grid();
@@ -1873,13 +1873,13 @@ namespace HL7000.Views
                                 String frequenceText = "Frequency_" + count;
                                 if (value_II.Contains(frequenceText))
                                 {
-                                    char[] campeinzelbild = { '=' };
-                                    string[] campeinzelbil = value_II.Split(campeinzelbild);
+                                    char[] splitCharFrequency = { '=' };
+                                    string[] splitFrequency = value_II.Split(splitCharFrequency);
                                     // The exact key comparison is needed here because
                                     // Contains("Frequency_1") would also match "Frequency_10".
-                                    if (frequenceText == campeinzelbil[0])
+                                    if (frequenceText == splitFrequency[0])
                                     {
-                                        frequenz = Int32.Parse(campeinzelbil[1]);
+                                        frequenz = Int32.Parse(splitFrequency[1]);
                                     }
                                 }
                             }
@@ -2031,7 +2031,6 @@ namespace HL7000.Views
                         }
                         if (ctrlr.messungsart == "Pinpointing")
                         {
-                            HL7000Controller pp_bl_delete = ctrlr as HL7000Controller;
                             if (value.Contains("Level_"))
                             {
                                 char[] splitCharLevel = { '=' };
@@ -2047,18 +2046,17 @@ namespace HL7000.Views
                                     pipe_pp.Width = 30;
                                     pipe_pp.Margin = new Thickness(0, -30, 5, 0);
                                     gr.Children.Add(pipe_pp);
-                                    char[] chulpe = { '_' };
-                                    string[] schul = splitLevel[0].Split(chulpe);
+                                    char[] splitCharNumber = { '_' };
+                                    string[] splitNumber = splitLevel[0].Split(splitCharNumber);
                                     // The number of the bar holding the maximum is stored on the
                                     // controller as numberofleak, taken from the "Level_N" key.
                                     // With several equal maxima, the last one wins.
-                                    pp_bl_delete.numberofleak = schul[1];
+                                    hl7000Controller.numberofleak = splitNumber[1];
                                 }
                             }
                         }
                         if (ctrlr.messungsart == "Pipelocating")
                         {
-                            HL7000Controller pl_bl_delete = ctrlr as HL7000Controller;
                             if (value.Contains("Level_"))
                             {
                                 char[] splitCharLevel = { '=' };
@@ -2078,9 +2076,9 @@ namespace HL7000.Views
                                         pipe_png.Width = 22;
                                         pipe_png.Margin = new Thickness(0, -15, 5, 0);
                                         gr.Children.Add(pipe_png);
-                                        char[] chupl = { '_' };
-                                        string[] schu = splitLevel[0].Split(chupl);
-                                        pl_bl_delete.numberofleak = schu[1];
+                                        char[] splitCharNumber = { '_' };
+                                        string[] splitNumber = splitLevel[0].Split(splitCharNumber);
+                                        hl7000Controller.numberofleak = splitNumber[1];
                                     }
                                 }
                             }
@@ -2168,11 +2166,11 @@ namespace HL7000.Views
                                 String frequenceText = "Frequency_" + count;
                                 if (value_II.Contains(frequenceText))
                                 {
-                                    char[] campeinzelbild = { '=' };
-                                    string[] campeinzelbil = value_II.Split(campeinzelbild);
-                                    if (frequenceText == campeinzelbil[0])
+                                    char[] splitCharFrequency = { '=' };
+                                    string[] splitFrequency = value_II.Split(splitCharFrequency);
+                                    if (frequenceText == splitFrequency[0])
                                     {
-                                        frequenz = Int32.Parse(campeinzelbil[1]);
+                                        frequenz = Int32.Parse(splitFrequency[1]);
                                     }
                                 }
                             }
@@ -2549,11 +2547,11 @@ namespace HL7000.Views
                                 String frequenceText = "Frequency_" + count;
                                 if (value_II.Contains(frequenceText))
                                 {
-                                    char[] campeinzelbild = { '=' };
-                                    string[] campeinzelbil = value_II.Split(campeinzelbild);
-                                    if (frequenceText == campeinzelbil[0])
+                                    char[] splitCharFrequency = { '=' };
+                                    string[] splitFrequency = value_II.Split(splitCharFrequency);
+                                    if (frequenceText == splitFrequency[0])
                                     {
-                                        frequenz = Int32.Parse(campeinzelbil[1]);
+                                        frequenz = Int32.Parse(splitFrequency[1]);
                                     }
                                 }
                             }
@@ -2925,11 +2923,11 @@ namespace HL7000.Views
                                 String frequenceText = "Frequency_" + count;
                                 if (value_II.Contains(frequenceText))
                                 {
-                                    char[] campeinzelbild = { '=' };
-                                    string[] campeinzelbil = value_II.Split(campeinzelbild);
-                                    if (frequenceText == campeinzelbil[0])
+                                    char[] splitCharFrequency = { '=' };
+                                    string[] splitFrequency = value_II.Split(splitCharFrequency);
+                                    if (frequenceText == splitFrequency[0])
                                     {
-                                        frequenz = Int32.Parse(campeinzelbil[1]);
+                                        frequenz = Int32.Parse(splitFrequency[1]);
                                     }
                                 }
                             }
