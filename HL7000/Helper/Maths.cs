@@ -90,7 +90,7 @@ namespace HL7000.Helper
             // The epoch is built with Kind Unspecified, and no time-zone conversion is done in
             // either direction.
             DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0);
-            long lTime = (long)(timestamp * 10000000L);
+            long lTime = timestamp * 10000000L;
             TimeSpan toNow = new TimeSpan(lTime);
             DateTime targetDt = new DateTime(dt.Ticks + toNow.Ticks);
             return targetDt;

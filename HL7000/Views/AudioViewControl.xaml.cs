@@ -3815,7 +3815,7 @@ namespace HL7000.Views
                 // add is half of max and acts as the length of each segment. With max = 1000, add
                 // = 500, so val 750 lands in the second segment with val - 500 = 250 and mult =
                 // 0.5.
-                int add = (int)(max / 2);
+                int add = max / 2;
                 if(val >= max)
                 {
                     val = max;
@@ -3853,7 +3853,7 @@ namespace HL7000.Views
                 // With "0000FF", "FF0000", "FFFF00" and val 250 of 1000: mult 0.5 in the first
                 // segment gives r = 0 + 255 * 0.5 = 127.5, which rounds to 128, and b = 255 -
                 // 127.5, which rounds to 128.
-                float mult = (float)(val / add);
+                float mult = val / add;
                 double r = r1 + radd * mult;
                 double g = g1 + gadd * mult;
                 double b = b1 + badd * mult;

@@ -65,9 +65,7 @@ namespace HL7000.Views
 
         public virtual void Update(Controller ctrlr)
         {
-            // Casting to object forces a reference null check, which bypasses any == operator
-            // overload defined on ModelType.
-            if ((object)_type != null)
+            if (_type != null)
             {
                 _type.Create(ctrlr);
             }
@@ -112,27 +110,27 @@ namespace HL7000.Views
             // a name not listed here, ends up in the final branch and is treated as a folder.
             if (type.ToString() == "HL7000.Model.Types.PinPointing")
             {
-                _name = ((PinPointing)(object)type).Name;
+                _name = type.Name;
                 _types = "PinPointing";
             }
             else if (type.ToString() == "HL7000.Model.Types.H2Sensor")
             {
-                _name = ((H2Sensor)(object)type).Name;
+                _name = type.Name;
                 _types = "H2Sensor";
             }
             else if (type.ToString() == "HL7000.Model.Types.Levelmeasurement")
             {
-                _name = ((Levelmeasurement)(object)type).Name;
+                _name = type.Name;
                 _types = "Levelmeasurement";
             }
             else if (type.ToString() == "HL7000.Model.Types.Pipelocating")
             {
-                _name = ((Pipelocating)(object)type).Name;
+                _name = type.Name;
                 _types = "Pipelocating";
             }
             else if (type.ToString() == "HL7000.Model.Types.Longtermmeasurement")
             {
-                _name = ((Longtermmeasurement)(object)type).Name;
+                _name = type.Name;
                 _types = "Longtermmeasurement";
             }
             else if (type.ToString() == "HL7000.Types.Folder")
@@ -142,7 +140,7 @@ namespace HL7000.Views
                 if (type.Name == "Messungen")
                     _name = StringResource.Measurement;
                 else
-                    _name = ((HL7000.Types.Folder)(object)type).Name;
+                    _name = type.Name;
 
                 _types = "Folder";
 
@@ -152,7 +150,7 @@ namespace HL7000.Views
                 if (type.Name == "Messungen")
                     _name = StringResource.Measurement;
                 else
-                    _name = ((HL7000.Types.Folder)(object)type).Name;
+                    _name = type.Name;
                 _types = "Folder";
             }
 

@@ -168,7 +168,7 @@ namespace HL7000.Model.Types
                 Folder h = (base.Controller.GetType(_parentHandle) as Folder);
                 if (h!= null)
                 {
-                    ((Folder)h).RemoveH2(this);
+                    h.RemoveH2(this);
                     return true;
                 }
 
