@@ -1351,7 +1351,7 @@ namespace HL7000.Views
 	                // 7.8125 * (i + 1) Hz. Bin 0 is 7.8 Hz and bin 511 is 4000 Hz.
 	                int count = 512;
 	                // create the buffer
-                    double[] buffer = new double[512];
+                    double[] buffer = new double[count];
                     int erg = 0;
                     int ergTwo = 0;
                     for(int i = 0; i < count; i++)
