@@ -33,7 +33,7 @@ namespace HL7000.Helper
             {
                 // Load replaces any content already in the document, so a document passed in with
                 // nodes loses them.
-                doc.Load(@fileName);
+                doc.Load(fileName);
                 
                 root = doc.DocumentElement;
             }
